@@ -12,8 +12,11 @@ public class SoundManager : MonoBehaviour
 		BGM_00,
 	}
 
-	// Effects playing now, each name once.
-	private List<string> m_PlayingSE = new List<string>();
+	// There is no audio device, so an effect counts as playing for this long.
+	private const float SE_LENGTH = 1.0f;
+
+	// Effects playing now, each name once, with the time they end.
+	private Dictionary<string, float> m_PlayingSE = new Dictionary<string, float>();
 	// Effects started since the last TakeStartedSE, in order.
 	private List<string> m_StartedSE = new List<string>();
 	// The BGM playing on each channel.
@@ -24,24 +27,31 @@ public class SoundManager : MonoBehaviour
 		App.Sound = this;
 	}
 
+	private void Update()
+	{
+		foreach (string name in new List<string>(m_PlayingSE.Keys))
+		{
+			if (m_PlayingSE[name] <= Time.time)
+			{
+				m_PlayingSE.Remove(name);
+			}
+		}
+	}
+
+	// An effect still playing is not started again; StopSE first restarts it.
 	public void PlaySE(string name)
 	{
-		// Playing an effect that already plays restarts it.
-		if (!m_PlayingSE.Contains(name))
+		if (m_PlayingSE.ContainsKey(name))
 		{
-			m_PlayingSE.Add(name);
+			return;
 		}
+		m_PlayingSE[name] = Time.time + SE_LENGTH;
 		m_StartedSE.Add(name);
 	}
 
 	public void StopSE(string name)
 	{
 		m_PlayingSE.Remove(name);
-	}
-
-	public bool IsPlayingSE(string name)
-	{
-		return m_PlayingSE.Contains(name);
 	}
 
 	public void PlayBGM(string name, float fadeTime, SOUND_KIND kind)
