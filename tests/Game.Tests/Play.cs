@@ -76,7 +76,7 @@ static class Play
 	// The enemy flies into the rocket.
 	public static void Touch(GameHost host, Enemy enemy)
 	{
-		enemy.transform.position = GameObject.Find("Rocket").transform.position;
+		enemy.transform.position = GameObject.Find("Rocket").transform.position + new Vector3(0, 10, 0);
 		host.Run(1);
 	}
 
