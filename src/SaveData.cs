@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.IO;
-using System.Xml;
 using System.Xml.Serialization;
 
 /// <summary>
@@ -12,25 +11,15 @@ public static class SaveData
 {
 	public static void Save(object obj)
 	{
-		if (obj == null)
-		{
-			throw new ArgumentNullException("obj");
-		}
-
-		Type type = obj.GetType();
-		string path = GetPath(type);
+		string path = GetPath(obj.GetType());
 		Directory.CreateDirectory(Path.GetDirectoryName(path));
-
-		// Written beside the file first, so a failed write leaves the old save in place.
-		string tempPath = path + ".tmp";
-		XmlSerializer serializer = new XmlSerializer(type);
-		using (FileStream stream = new FileStream(tempPath, FileMode.Create, FileAccess.Write))
+		using (FileStream stream = new FileStream(path, FileMode.Create))
 		{
-			serializer.Serialize(stream, obj);
+			new XmlSerializer(obj.GetType()).Serialize(stream, obj);
 		}
-		File.Move(tempPath, path, true);
 	}
 
+	// Null when nothing was saved yet.
 	public static T Load<T>() where T : class
 	{
 		string path = GetPath(typeof(T));
@@ -38,20 +27,9 @@ public static class SaveData
 		{
 			return null;
 		}
-
-		XmlSerializer serializer = new XmlSerializer(typeof(T));
-		try
+		using (FileStream stream = new FileStream(path, FileMode.Open))
 		{
-			using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read))
-			{
-				return (T)serializer.Deserialize(stream);
-			}
-		}
-		catch (InvalidOperationException e)
-		{
-			// A damaged file counts as no save.
-			Debug.Log("SaveData: cannot read " + path + ": " + e.Message);
-			return null;
+			return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
 		}
 	}
 

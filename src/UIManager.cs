@@ -41,13 +41,7 @@ public class UIManager : MonoBehaviour
 			s_Messages = LoadMessages(Path.Combine(AppContext.BaseDirectory, "Resources", "Message.txt"));
 		}
 
-		string text;
-		if (s_Messages.TryGetValue(key, out text))
-		{
-			return text;
-		}
-		Debug.Log("Message not found: " + key);
-		return key.ToString();
+		return s_Messages[key];
 	}
 
 	private static Dictionary<Message.Game_msg, string> LoadMessages(string path)
@@ -62,12 +56,7 @@ public class UIManager : MonoBehaviour
 				continue;
 			}
 
-			Message.Game_msg key;
-			if (!Enum.TryParse(line.Substring(0, tab).Trim(), false, out key))
-			{
-				continue;
-			}
-			messages[key] = line.Substring(tab + 1).Replace("\\n", "\n");
+			messages[(Message.Game_msg)Enum.Parse(typeof(Message.Game_msg), line.Substring(0, tab))] = line.Substring(tab + 1).Replace("\\n", "\n");
 		}
 		return messages;
 	}
@@ -155,11 +144,6 @@ public class UIManager : MonoBehaviour
 	public bool Press(string button)
 	{
 		GameControllerBase controller = GameControllerBase.BaseInstance;
-		if (controller == null || button == null)
-		{
-			return false;
-		}
-		button = button.Trim().ToLowerInvariant();
 
 		if (m_PauseMenu != null && m_PauseMenu.isOpen)
 		{

@@ -30,12 +30,6 @@ public class InvGameItem
 	public Quality quality = Quality.Sound;
 	public int itemLevel = 1;
 
-	// For copies made by the engine's serializer.
-	InvGameItem()
-		: this(0, null)
-	{
-	}
-
 	public InvGameItem(int id, InvBaseItem baseItem)
 	{
 		this.id = id;

@@ -9,12 +9,6 @@ public static class NGUITools
 	/// <summary>A random int from min to max, both included.</summary>
 	public static int RandomRange(int min, int max)
 	{
-		if (min > max)
-		{
-			int swap = min;
-			min = max;
-			max = swap;
-		}
 		return Random.Range(min, max + 1);
 	}
 }

@@ -22,18 +22,18 @@ public static class Native
 	public static void goTwitter(string message)
 	{
 		TwitterMessages.Add(message);
-		Debug.Log("Twitter post: \"" + ServiceText.OneLine(message) + "\"");
+		Debug.Log("Twitter post: \"" + message + "\"");
 	}
 
 	public static void goLine(string message)
 	{
 		LineMessages.Add(message);
-		Debug.Log("LINE post: \"" + ServiceText.OneLine(message) + "\"");
+		Debug.Log("LINE post: \"" + message + "\"");
 	}
 
 	public static void goGooglePlus(string message)
 	{
 		GooglePlusMessages.Add(message);
-		Debug.Log("Google+ post: \"" + ServiceText.OneLine(message) + "\"");
+		Debug.Log("Google+ post: \"" + message + "\"");
 	}
 }

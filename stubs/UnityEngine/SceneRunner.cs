@@ -223,7 +223,7 @@ namespace UnityEngine
 			{
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || !Serialized(f.FieldType)) continue;
+					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !Serialized(f.FieldType)) continue;
 					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
 					f.SetValue(to, CopyValue(f.GetValue(from), map));
 				}
@@ -236,7 +236,7 @@ namespace UnityEngine
 			if (t.IsArray) return Serialized(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serialized(t.GetGenericArguments()[0]);
 			if (t.Assembly == typeof(object).Assembly) return false;
-			return t.IsValueType || (t.IsSerializable && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t));
+			return t.IsValueType || (t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t));
 		}
 
 		static object CopyValue(object value, Dictionary<Object, Object> map)

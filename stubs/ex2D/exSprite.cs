@@ -10,13 +10,11 @@ public class exSprite : MonoBehaviour
 	public int index = -1;
 	public Vector2 scale = new Vector2(1f, 1f);
 	public Color color = Color.white;
-	public bool useTextureOffset = true;
 
 	/// <summary>Shows the sprite at index in atlas.</summary>
 	public void SetSprite(exAtlas atlas, int index, bool useTextureOffset = true)
 	{
 		this.atlas = atlas;
 		this.index = index;
-		this.useTextureOffset = useTextureOffset;
 	}
 }
