@@ -71,8 +71,9 @@ public class GameHost
 			return Screen();
 		case "click":
 			if (words.Length < 2) break;
-			var target = GameObject.Find(line.Trim().Substring(6).Trim());
-			if (target == null) return "Nothing named " + line.Trim().Substring(6).Trim() + " to click.\n";
+			string name = string.Join(" ", words, 1, words.Length - 1);
+			var target = GameObject.Find(name);
+			if (target == null) return "Nothing named " + name + " to click.\n";
 			target.SendMessage("OnClick");
 			Run(1);
 			return Screen();
