@@ -109,9 +109,9 @@ public class GameController : GameControllerBase
 	 */
 	public static HeightUnit getHeightUnit(int height)
 	{
-		// The top four bits hold the unit and the low 28 bits hold the value, so this shift
-		// recovers the unit. createHeight packs it this way.
-		return (HeightUnit)(height >> 28);
+		// The top four bits hold the unit and the low 28 bits hold the value, so this unsigned
+		// shift recovers the unit, BillionLightYear's sign bit included. createHeight packs it this way.
+		return (HeightUnit)((uint)height >> 28);
 	}
 
 	/**

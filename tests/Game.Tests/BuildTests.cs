@@ -17,6 +17,11 @@ public class HeightTests
 		Assert.Equal(40, GameController.getHeightValue(packed));
 		Assert.Equal(GameController.HeightUnit.Meter, GameController.getHeightUnit(GameController.createHeightByFloat(999f)));
 		Assert.Equal(GameController.HeightUnit.LightYear, GameController.getHeightUnit(GameController.createHeightByFloat(2e16f)));
+
+		int billion = GameController.createHeight(GameController.HeightUnit.BillionLightYear, 3);
+		Assert.Equal(GameController.HeightUnit.BillionLightYear, GameController.getHeightUnit(billion));
+		Assert.Equal(3, GameController.getHeightValue(billion));
+		Assert.Equal(GameController.HeightUnit.BillionLightYear, GameController.getHeightUnit(GameController.createHeightByFloat(1e25f)));
 	}
 
 	[Fact]
