@@ -5,28 +5,7 @@ using UnityEngine;
 /// </summary>
 public class PrefabManager : MonoBehaviour
 {
-	// The sprites of the title, pause menu, result and ranking screens.
-	private static readonly string[] SubAtlasSpriteNames = {
-		"title_logo",
-		"title_bg",
-		"btn_start",
-		"btn_ranking",
-		"btn_facebook",
-		"btn_twitter",
-		"btn_line",
-		"btn_googleplus",
-		"menu_bg",
-		"btn_resume",
-		"btn_title",
-		"result_bg",
-		"btn_retry",
-		"new_record",
-		"ranking_bg",
-	};
-
 	private exAtlas m_SubAtlas;
-
-	public bool isSubAtlasLoaded { get { return m_SubAtlas != null; } }
 
 	private void Awake()
 	{
@@ -42,7 +21,6 @@ public class PrefabManager : MonoBehaviour
 			return;
 		}
 		m_SubAtlas = new exAtlas();
-		m_SubAtlas.names = (string[])SubAtlasSpriteNames.Clone();
 	}
 
 	public void UnLoadSubAtlas()

@@ -282,7 +282,6 @@ namespace UnityEngine
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion rotation { get { return m_Rotation; } set { m_Rotation = value; } }
-		public Quaternion localRotation { get { return m_Rotation; } set { m_Rotation = value; } }
 		public Vector3 eulerAngles { get { return m_Rotation.eulerAngles; } set { m_Rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }

@@ -29,23 +29,21 @@ namespace UnityEngine
 	{
 		[SerializeField] RigidbodyConstraints m_Constraints;
 		[SerializeField] bool m_IsKinematic;
-		[SerializeField] float m_Mass = 1;
 
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 
 		public RigidbodyConstraints constraints { get { return m_Constraints; } set { m_Constraints = value; } }
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
-		public float mass { get { return m_Mass; } set { m_Mass = value; } }
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
-			velocity += (mode == ForceMode.Force ? force / m_Mass : force) * Time.deltaTime;
+			velocity += force * Time.deltaTime;
 		}
 
 		public void AddTorque(Vector3 torque)
 		{
-			angularVelocity += torque / m_Mass * Time.deltaTime;
+			angularVelocity += torque * Time.deltaTime;
 		}
 
 		// One frame of motion; angular velocity is in radians per second around z.
@@ -111,7 +109,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 	}
 
 	public static class Physics
@@ -124,7 +121,7 @@ namespace UnityEngine
 				var col = c as Collider;
 				if (col == null || !col.Live || ((1 << col.gameObject.layer) & layerMask) == 0) continue;
 				if (!col.Holds(ray.origin.x, ray.origin.y)) continue;
-				hit = new RaycastHit { collider = col, point = new Vector3(ray.origin.x, ray.origin.y, col.transform.position.z) };
+				hit = new RaycastHit { collider = col };
 				return true;
 			}
 			hit = new RaycastHit();
