@@ -308,6 +308,9 @@ public class BackController : MonoBehaviour {
 		specialInfoIndex = 0;
 		infoIndex = 0;
 		roopCount = 0;
+		foreach (BackObjectInfo info in infos) {
+			info.mask = 0;
+		}
 		foreach (SpawnSet obj in spawnSets) {
 			foreach (Transform setParts in obj.gameObject.transform) {
 				setParts.gameObject.SetActive(false);

@@ -168,7 +168,10 @@ public class Enemy : ObjectBase {
 			rigidbody.constraints = RigidbodyConstraints.FreezeAll;
 			return;
 		}
-		rigidbody.constraints = originRigidbodyConstraints;
+		// Only coming back from a pause restores them, so Blow's freed rotation is kept.
+		if (rigidbody.constraints == RigidbodyConstraints.FreezeAll) {
+			rigidbody.constraints = originRigidbodyConstraints;
+		}
 		
 		base.Update();
 		

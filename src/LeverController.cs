@@ -67,7 +67,7 @@ public class LeverController : MonoBehaviour {
 	/// Starts disabled; input is ignored until enable is set.
 	/// </summary>
 	public void Reset(){
-		currentPositionX = basePosition.x;
+		currentPositionX = 0;
 		m_Enable = false;
 	}
 }

@@ -168,13 +168,14 @@ public class RocketController : MonoBehaviour {
 				gameController.UpdateRocket(0, 0.0f);
 
 				// Restores the idle flame scale and a 0.4 s duration after 1 second, once Ready is
-				// set.
+				// set, unless Shoot comes first.
 				StartCoroutine("UpdateFire");
 
 				break;
 						
 			}
 			case State.Shoot: {
+				StopCoroutine("UpdateFire");
 				fireLeft.gameObject.SetActive(true);
 				fireRight.gameObject.SetActive(true);
 
@@ -531,6 +532,7 @@ public class RocketController : MonoBehaviour {
 					noDamageEndTime = Time.time + 1.5f;
 					break;
 				case 3:
+					powerUpLevel = 0;
 					powerUpParticle.Play();
 					Dash(MAX_DASH_TIME);
 					App.Sound.PlaySE("GET_DASH2");

@@ -44,12 +44,12 @@ public class Spawn : MonoBehaviour {
 
 
 	/// <summary>
-	/// Passing false only cancels a pending bonus. Passing true animates the bonus item down from
-	/// the coin label to a random x before it starts moving.
+	/// Sets or cancels the pending bonus iron for the next set. Passing true also animates the
+	/// bonus item down from the coin label to a random x before it starts moving.
 	/// </summary>
 	public void SetBonusItem(bool b) {
+		bonusItem = b;
 		if (!b){
-			bonusItem = b;
 			return;
 		}
 		objBonusItem.transform.position = posCoinLabel;

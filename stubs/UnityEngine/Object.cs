@@ -206,7 +206,17 @@ namespace UnityEngine
 			MethodInfo m = SceneRunner.FindMethod(GetType(), methodName, value == null ? 0 : 1)
 				?? SceneRunner.FindMethod(GetType(), methodName, 1);
 			object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
-			return StartCoroutine((IEnumerator)m.Invoke(this, args));
+			var co = StartCoroutine((IEnumerator)m.Invoke(this, args));
+			co.methodName = methodName;
+			return co;
+		}
+
+		public void StopCoroutine(string methodName)
+		{
+			foreach (var co in SceneRunner.coroutines)
+			{
+				if (co.owner == this && co.methodName == methodName) co.done = true;
+			}
 		}
 	}
 
@@ -215,6 +225,7 @@ namespace UnityEngine
 		internal readonly MonoBehaviour owner;
 		readonly IEnumerator routine;
 		internal bool done;
+		internal string methodName;
 		float resumeTime;
 		int resumeFrame;
 

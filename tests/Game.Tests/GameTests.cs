@@ -142,6 +142,8 @@ public class GameTests
 
 		Play.Controller.addCoin(98);
 		Assert.True(Play.RunUntil(host, () => Play.Controller.coin == 0, 10));
+		// The next set that has no scheduled item gets the bonus iron as well.
+		Assert.True(Play.Field<bool>(GameObject.Find("Spawn(Clone)").GetComponent<Spawn>(), "bonusItem"));
 		host.Run(10);
 		Assert.True(Active("BonusItem(Clone)"));
 		Assert.True(GameObject.Find("Score/CoinLabel/Coin").transform.localScale.x > 1);
@@ -167,6 +169,8 @@ public class GameTests
 		string screen = host.Screen();
 		Assert.Contains("BARRIER", screen);
 		Assert.Contains("GET_DASH2", screen);
+		// The iron at the top leaves nothing pending, so a later upgrade goes one level at a time.
+		Assert.Equal(0, Play.Field<int>(Play.Rocket, "powerUpLevel"));
 	}
 
 	[Fact]
