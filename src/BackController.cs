@@ -117,7 +117,7 @@ public class BackController : MonoBehaviour {
 	/// <summary>
 	/// Builds the pool of 20 objects once; later calls return at once.
 	/// </summary>
-	private void createBakcObjectPool() {
+	private void createBackObjectPool() {
 		if (backObjectPool != null) {
 			return;
 		}
@@ -137,7 +137,7 @@ public class BackController : MonoBehaviour {
 	/// argument is not read.
 	/// </summary>
 	private BackObject SpawnBackObject(BackObject.Type type) {
-		createBakcObjectPool();
+		createBackObjectPool();
 		
 		for (int i = 0; i < backObjectPool.Length; i++) {
 			BackObject backObject = backObjectPool[i];

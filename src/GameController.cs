@@ -314,12 +314,12 @@ public class GameController : GameControllerBase
 	/// The ranking stores raw progress, and the decode callback below turns it back into height
 	/// plus unit.
 	/// </summary>
-	protected override int OnRequestEncordRankingSendData()
+	protected override int OnRequestEncodeRankingSendData()
 	{
 		return _rocketProgress;
 	}
 
-	protected override string OnRequestDecordRankingRecieveData(int progress)
+	protected override string OnRequestDecodeRankingReceiveData(int progress)
 	{
 		string score = ConvertProgressToDisplayHeight(progress, false) + " " + ConvertProgressToDisplayUnit(progress);
 		return score;
@@ -540,14 +540,14 @@ public class GameController : GameControllerBase
 			};
 		};
 
-		float time1 = 0.8f;
+		float stepTime = 0.8f;
 
 		// The chain is built from the inside out but runs as 3, 2, READY, GO, then finish. Each
 		// step takes 0.8 s, so the lever is enabled after 3.2 s.
-		FadeIn(time1, count3,
-			   FadeIn(time1, count2,
-					  FadeIn(time1, count1,
-							 FadeIn(time1, countGO,
+		FadeIn(stepTime, count3,
+			   FadeIn(stepTime, count2,
+					  FadeIn(stepTime, count1,
+							 FadeIn(stepTime, countGO,
 									finish)))
 			  )();
 	}
@@ -788,25 +788,25 @@ public class GameController : GameControllerBase
 	public bool isHighScore()
 	{
 		int highScore = CustomSaveData.save_field.highScoreProgress;
-		int isGameOverCount = CustomSaveData.save_field.resultCount;
+		int resultCount = CustomSaveData.save_field.resultCount;
 		// The first run is never counted as a high score, because resultCount is still 0 before
 		// any game over is saved.
-		return 0 < isGameOverCount && highScore < _rocketProgress;
+		return 0 < resultCount && highScore < _rocketProgress;
 	}
 	// 称号を取得
 	// param[in]	isResult			リザルト用か
 	// return		称号
 	private string GetDisplayShougou(bool isResult = false)
 	{
-		int num = 0;
+		int segment = 0;
 
-		// num is the segment index, the position of the first key above progress, minus one. It
-		// stays 0 if no key is greater.
+		// segment is the position of the first key above progress, minus one. It stays 0 if no key
+		// is greater.
 		for(int i = 0; i < progressToHeightKeys.Length; ++i)
 		{
 			if(rocketProgress < progressToHeightKeys[i])
 			{
-				num = i - 1;
+				segment = i - 1;
 				break;
 			}
 		}
@@ -814,13 +814,13 @@ public class GameController : GameControllerBase
 		if(isResult)
 		{
 			Debug.Log("isResult = true");
-			string shougou = App.UI.GetGameMessage(shougouMessageKeys[num]);
+			string shougou = App.UI.GetGameMessage(shougouMessageKeys[segment]);
 			// Line breaks in the title become spaces, so the tweet stays on one line.
 			shougou = shougou.Replace("\n", " ");
 			Debug.Log("tweet : " + shougou);
 			return shougou;
 		}
 
-		return App.UI.GetGameMessage(shougouMessageKeys[num]);
+		return App.UI.GetGameMessage(shougouMessageKeys[segment]);
 	}
 }

@@ -28,8 +28,8 @@ public abstract class GameControllerBase : MonoBehaviour
 	protected abstract void OnRequestClosePauseMenu();
 	protected abstract void OnRequestTitleFadeStart();
 	protected abstract void OnCompleteTitleFadeOut();
-	protected abstract int OnRequestEncordRankingSendData();
-	protected abstract string OnRequestDecordRankingRecieveData(int data);
+	protected abstract int OnRequestEncodeRankingSendData();
+	protected abstract string OnRequestDecodeRankingReceiveData(int data);
 	protected abstract void OnRequestCreateMyHighScore();
 	protected abstract void OnRequestCreateFacebookInfo();
 	protected abstract void OnRequestCreateResultFacebookInfo();
@@ -104,7 +104,7 @@ public abstract class GameControllerBase : MonoBehaviour
 	{
 		if (App.UI.isResultOpen)
 		{
-			Ranking.Send(OnRequestEncordRankingSendData());
+			Ranking.Send(OnRequestEncodeRankingSendData());
 		}
 
 		OnRequestCreateMyHighScore();
@@ -112,7 +112,7 @@ public abstract class GameControllerBase : MonoBehaviour
 		List<string> scores = new List<string>();
 		foreach (int data in Ranking.Receive())
 		{
-			scores.Add(OnRequestDecordRankingRecieveData(data));
+			scores.Add(OnRequestDecodeRankingReceiveData(data));
 		}
 		App.UI.ShowRanking(RankingHighScore, scores);
 	}

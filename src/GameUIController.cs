@@ -96,10 +96,10 @@ public class GameUIController : MonoBehaviour {
 
 		// Only one height milestone can fire per frame; if several thresholds are passed at once,
 		// the rest follow on later frames.
-		if(m_MileStoneHeigtMessageIndex < m_MileStoneHeightMessageInfo.Length &&
-				m_MileStoneHeightMessageInfo[m_MileStoneHeigtMessageIndex].height < m_GameController.rocketHeight){
+		if(m_MileStoneHeightMessageIndex < m_MileStoneHeightMessageInfo.Length &&
+				m_MileStoneHeightMessageInfo[m_MileStoneHeightMessageIndex].height < m_GameController.rocketHeight){
 			
-			m_MileStoneHeightEffect.text = App.UI.GetGameMessage(m_MileStoneHeightMessageInfo[m_MileStoneHeigtMessageIndex].key);
+			m_MileStoneHeightEffect.text = App.UI.GetGameMessage(m_MileStoneHeightMessageInfo[m_MileStoneHeightMessageIndex].key);
 			m_MileStoneHeightEffect.gameObject.SetActive( true );
 			iTween.MoveFrom(m_MileStoneHeightEffect.gameObject, iTween.Hash (
 				"y", -300,
@@ -108,7 +108,7 @@ public class GameUIController : MonoBehaviour {
 				})
 			));
 			App.Sound.PlaySE("MILESTONE");
-			m_MileStoneHeigtMessageIndex ++;
+			m_MileStoneHeightMessageIndex ++;
 		}
 
 		// Same one-per-frame rule as the height milestones, with its own index.
@@ -144,7 +144,7 @@ public class GameUIController : MonoBehaviour {
 				"oncomplete", next
 				));	};
 
-		System.Func<System.Action,System.Action> gaerAnimation= (System.Action next) => 
+		System.Func<System.Action,System.Action> gearAnimation= (System.Action next) => 
 				(System.Action)(() => {
 				iTween.RotateAdd(m_UnitBgGear, iTween.Hash(
 					"z", 180f,
@@ -166,7 +166,7 @@ public class GameUIController : MonoBehaviour {
 		// Empty end callback so the last tween has a valid oncomplete.
 		System.Action callbackEnd = (System.Action)(() => {});
 		animationEnd(
-				gaerAnimation(	
+				gearAnimation(	
 						appearNextUnit( callbackEnd)));
 
 	}
@@ -177,7 +177,7 @@ public class GameUIController : MonoBehaviour {
 
 		m_CurrentUnitString = m_GameController.GetDisplayHeightUnit();
 		m_HighScoreUpdated = false ;
-		m_MileStoneHeigtMessageIndex = 0;
+		m_MileStoneHeightMessageIndex = 0;
 		m_MileStonePlanetMessageIndex = 0;
 		m_UnitPart.transform.localPosition = new Vector3(calcUnitBgPos(), m_UnitPart.transform.localPosition.y, m_UnitPart.transform.localPosition.z); 
 		m_MileStoneHeightEffect.gameObject.SetActive(false);
@@ -290,6 +290,6 @@ public class GameUIController : MonoBehaviour {
 	private bool m_HighScoreUpdated;
 	private string m_CurrentUnitString;
 	ParticleSystem m_UnitChangeParticle;
-	private int m_MileStoneHeigtMessageIndex;
+	private int m_MileStoneHeightMessageIndex;
 	private int m_MileStonePlanetMessageIndex;
 }

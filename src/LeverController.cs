@@ -35,17 +35,17 @@ public class LeverController : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// レバー位置計算＆制御
-		float mouseRaito = 0;
+		float mouseRatio = 0;
 		if (Input.GetMouseButton (0) && gameController.isStop != true && m_Enable == true ) {
 			float touchStopHeight = Input.mousePosition.y / screenHeight;
 			// Touches in the top 20% of the screen are ignored, leaving that area for other UI.
 			if (touchStopHeight < 0.8f) {
-				mouseRaito = (Input.mousePosition.x - screenWidthHalf) / screenWidthHalf;
-				if (mouseRaito > 0.8f ) mouseRaito = 0.8f;
-				if (mouseRaito < -0.8f ) mouseRaito = -0.8f;
+				mouseRatio = (Input.mousePosition.x - screenWidthHalf) / screenWidthHalf;
+				if (mouseRatio > 0.8f ) mouseRatio = 0.8f;
+				if (mouseRatio < -0.8f ) mouseRatio = -0.8f;
 				// Averages with the previous value each frame; e.g. from 0 with a held 0.8 it goes
 				// 0.4, 0.6, 0.7.
-				currentPositionX = (currentPositionX + mouseRaito) / 2;
+				currentPositionX = (currentPositionX + mouseRatio) / 2;
 			}
 		} else {
 			if( Mathf.Abs (currentPositionX) > 0.0001f){
@@ -55,7 +55,7 @@ public class LeverController : MonoBehaviour {
 		}
 
 		// レバーの傾きを制御
-		transform.rotation = Quaternion.AngleAxis (-180 * Mathf.Asin(mouseRaito) / 3.1415927f, Vector3.forward);
+		transform.rotation = Quaternion.AngleAxis (-180 * Mathf.Asin(mouseRatio) / 3.1415927f, Vector3.forward);
 
 
 		// ロケットの制御

@@ -10,17 +10,17 @@ public class Remover : MonoBehaviour {
 		backController = GameObject.Find ("Back").GetComponent<BackController>();
 	}
 
-	void OnTriggerEnter(Collider collisiotheronInfo) {
-		switch (collisiotheronInfo.tag)
+	void OnTriggerEnter(Collider collisionInfo) {
+		switch (collisionInfo.tag)
 		{
         // Background pieces are handed back for reuse rather than deactivated.
         case "Back":
-            backController.RecycleBackObject(collisiotheronInfo.gameObject);
+            backController.RecycleBackObject(collisionInfo.gameObject);
             break;
 		
 		case "Enemy":
 		case "Item":
-			collisiotheronInfo.gameObject.SetActive(false);
+			collisionInfo.gameObject.SetActive(false);
 			break;
 
 		default:

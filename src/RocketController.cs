@@ -325,7 +325,7 @@ public class RocketController : MonoBehaviour {
 			sprite.SetSprite(sprite.atlas, sprite.atlas.GetIndexByName(color + "_" + (i+1)), false);
 			parts[i].GetComponent<RocketPart>().PowerUp(rocketPos);
 		}
-		StartCoroutine("DeactivePatrs", 0.7f);
+		StartCoroutine("DeactivateParts", 0.7f);
 	}
 
 	IEnumerator PlayPowerUpParticleDelay(float sec)
@@ -348,13 +348,13 @@ public class RocketController : MonoBehaviour {
 			parts[i].rigidbody.AddForce(new Vector3((Random.Range(0, 2) == 0 ? 1 : -1) * Random.Range(1000f,3000f), Random.Range(1000f,3000f), 0));
 			parts[i].rigidbody.AddTorque(Vector3.forward * 200000);
 		}
-		StartCoroutine("DeactivePatrs", 2.0f);
+		StartCoroutine("DeactivateParts", 2.0f);
 	}
 
 	/// <summary>
 	/// Stops the parts' motion before deactivating them, so nothing carries over to their next use.
 	/// </summary>
-	IEnumerator DeactivePatrs(float sec)
+	IEnumerator DeactivateParts(float sec)
 	{
 		yield return new WaitForSeconds(sec);
 		for (int i = 0; i < 7; ++i) {
@@ -368,9 +368,9 @@ public class RocketController : MonoBehaviour {
 	/// Adds seconds to the dash while clamping the total to 0..MAX_DASH_TIME. For example, 2.5 s
 	/// left plus 1.5 s gives 3, not 4.
 	/// </summary>
-	void Dash(float secound) {
+	void Dash(float seconds) {
 		dashRemainTime = Mathf.Max(0, dashRemainTime);
-		dashRemainTime += secound;
+		dashRemainTime += seconds;
 		dashRemainTime = Mathf.Min(MAX_DASH_TIME, dashRemainTime);
 	}
 	
@@ -378,10 +378,10 @@ public class RocketController : MonoBehaviour {
 		return 0 < dashRemainTime;
 	}
 	
-	void OnTriggerEnter(Collider collisiotheronInfo) {
-		switch (collisiotheronInfo.tag) {
+	void OnTriggerEnter(Collider collisionInfo) {
+		switch (collisionInfo.tag) {
 		case "Enemy": {
-			Enemy enemy = collisiotheronInfo.GetComponent<Enemy>();
+			Enemy enemy = collisionInfo.GetComponent<Enemy>();
 			// While dashing, touching an enemy blows it away and costs no armour.
 			if (IsDash()) {
 				enemy.Blow(transform.position);
@@ -401,7 +401,7 @@ public class RocketController : MonoBehaviour {
 					// rocket away from the enemy.
 					state = State.Stop; // 速度0.
 					var pos1 		= transform.position;
-					var pos2 		= collisiotheronInfo.transform.position;
+					var pos2 		= collisionInfo.transform.position;
 					var direction 	= (pos1 - pos2).normalized;
 					rigidbody.AddForce (direction * 30000);
 					gameController.GameOver();

@@ -22,35 +22,35 @@ public class SpawnSet : MonoBehaviour {
 		// Randomly mirrors children on x with a 50% chance. Repeated calls toggle the mirroring,
 		// because each call flips the current positions.
 		var revert = reversablePositionX && Random.Range(0, 2) == 0;
-		foreach (Transform transform in this.transform) {
+		foreach (Transform child in this.transform) {
 			if (revert) {
-				var oldPos = transform.transform.localPosition;
-				transform.transform.localPosition = new Vector3 (-oldPos.x, oldPos.y, oldPos.z);
+				var oldPos = child.localPosition;
+				child.localPosition = new Vector3 (-oldPos.x, oldPos.y, oldPos.z);
 			}
-			switch (transform.tag) {
+			switch (child.tag) {
 			case "Enemy": {
-				transform.gameObject.SetActive(true);
-				Enemy enemy = transform.GetComponent<Enemy>();
+				child.gameObject.SetActive(true);
+				Enemy enemy = child.GetComponent<Enemy>();
 				enemy.Reset();
 				if (revert) {
 					enemy.ReverseSpeed();
 				}
 			} break;
 			case "Item": {
-				Item item = transform.GetComponent<Item>();
+				Item item = child.GetComponent<Item>();
 			
 				if (item.type == Item.Type.Coin) {
-					transform.gameObject.SetActive(true);
+					child.gameObject.SetActive(true);
 					item.Reset();
 				} else {
 					item.SetType(itemType);
 					item.Reset();
-					transform.gameObject.SetActive(itemType != Item.Type.None);
+					child.gameObject.SetActive(itemType != Item.Type.None);
 				}
 			} break;
 			case "Back": {
-				transform.gameObject.SetActive(true);
-				BackObject backObject = transform.GetComponent<BackObject>();
+				child.gameObject.SetActive(true);
+				BackObject backObject = child.GetComponent<BackObject>();
 				backObject.Reset();
 			} break;
 			}
