@@ -108,8 +108,8 @@ public class BackController : MonoBehaviour {
 		
 		gameController = GameObject.Find("GameController").GetComponent<GameController>();
 		
-		leftTower = GameObject.Find("LeftTower/Sprite ( Tower )").gameObject;
-		rightTower = GameObject.Find("RightTower/Sprite ( Tower )").gameObject;
+		leftTower = GameObject.Find("LeftTower/Sprite ( Tower )");
+		rightTower = GameObject.Find("RightTower/Sprite ( Tower )");
 		
 		InstantiateSpawnSet();
 	}
@@ -155,8 +155,6 @@ public class BackController : MonoBehaviour {
 	}
 	
 	public void SetRocketHeight(int progress) {
-		float height = GameController.GetHeightByProgress(progress);
-		
 		// Past key 5 both backdrop parts are parked at fixed positions.
 		if (gameController.ToHeightKeys[5] < progress) {
 			backPart1.transform.position = new Vector3(0, -210, 20);
@@ -173,7 +171,7 @@ public class BackController : MonoBehaviour {
 			}
 			// d runs 0 to 1 across the band, so both parts slide down 205 units together; at d 0.5
 			// part 2 sits at 102.5.
-			float d = (float)(progress - gameController.ToHeightKeys[4]) / (float)(gameController.ToHeightKeys[5] - gameController.ToHeightKeys[4]);
+			float d = (float)(progress - gameController.ToHeightKeys[4]) / (gameController.ToHeightKeys[5] - gameController.ToHeightKeys[4]);
 			backPart1.transform.position = new Vector3(0, -d * 205f, 20);
 			backPart2.transform.position = new Vector3(0, 205f - d * 205f, 20.5f);
 		}
@@ -184,7 +182,7 @@ public class BackController : MonoBehaviour {
 				state = State.Change;
 			}
 			
-			float d = (float)(progress - gameController.ToHeightKeys[3]) / (float)(gameController.ToHeightKeys[4] - gameController.ToHeightKeys[3]);
+			float d = (float)(progress - gameController.ToHeightKeys[3]) / (gameController.ToHeightKeys[4] - gameController.ToHeightKeys[3]);
 			backPart1.transform.position = new Vector3(0, 205f - d * 205f, 20);
 			backPart2.transform.position = new Vector3(0, -d * 205f, 20.5f);
 		}
@@ -196,16 +194,16 @@ public class BackController : MonoBehaviour {
 				backPart1.transform.position = new Vector3(0, 205f, 20);
 				exSpriteBorder border = backPart1.GetComponent<exSpriteBorder>();
 				border.SetBorder(border.guiBorder, border.atlas, border.atlas.GetIndexByName("back_change"));
-				ground.gameObject.SetActive(false);
+				ground.SetActive(false);
 				ClearSmoke();
-				sea.gameObject.SetActive(false);
-				farMountain.gameObject.SetActive(false);
+				sea.SetActive(false);
+				farMountain.SetActive(false);
 			}
 		}
 		else {
 			// Launch band: d goes from 0 at the pad to 1 at key 1, and ground layers move at
 			// different rates for parallax; the sea moves with d squared so it starts slower.
-			float d = (float)progress / (float)gameController.ToHeightKeys[1];
+			float d = (float)progress / gameController.ToHeightKeys[1];
 			
 			backPart1.transform.position = new Vector3(0, 30f - d * 235f, 20);
 			backPart2.transform.position = new Vector3(0, 235f - d * 235f, 20.5f);
@@ -247,7 +245,7 @@ public class BackController : MonoBehaviour {
 			
 			// All bits for the entries of this info; with 3 entries this is 7.
 			var maxMask = (uint)((1 << info.Indexes.Length) - 1);
-			if ((ulong)info.mask == maxMask) {
+			if (info.mask == maxMask) {
 				roopCount++;
 				info.mask = 0;
 			}

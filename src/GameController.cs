@@ -321,8 +321,7 @@ public class GameController : GameControllerBase
 
 	protected override string OnRequestDecodeRankingReceiveData(int progress)
 	{
-		string score = ConvertProgressToDisplayHeight(progress, false) + " " + ConvertProgressToDisplayUnit(progress);
-		return score;
+		return ConvertProgressToDisplayHeight(progress, false) + " " + ConvertProgressToDisplayUnit(progress);
 	}
 
 
@@ -356,7 +355,6 @@ public class GameController : GameControllerBase
 		string template = App.UI.GetGameMessage(Message.Game_msg.TWITTER_TEMPLATE_FROM_TITLE);
 		string link = App.UI.GetGameMessage(Message.Game_msg.GOOGLEPLAY_URL);
 		string tag = App.UI.GetGameMessage(Message.Game_msg.TWITTER_HASH_TAG);
-		link = App.UI.GetGameMessage(Message.Game_msg.GOOGLEPLAY_URL);
 		m_TwitterMessage = String.Format(template, link, tag);
 
         Debug.Log(m_TwitterMessage);
@@ -369,7 +367,6 @@ public class GameController : GameControllerBase
 		string shougou = GetDisplayShougou(true);
 		string link = App.UI.GetGameMessage(Message.Game_msg.GOOGLEPLAY_URL);
 		string tag = App.UI.GetGameMessage(Message.Game_msg.TWITTER_HASH_TAG);
-		link = App.UI.GetGameMessage(Message.Game_msg.GOOGLEPLAY_URL);
 		m_TwitterMessage = String.Format(template, height, shougou, link, tag);
 	}
 
@@ -378,7 +375,6 @@ public class GameController : GameControllerBase
 	{
 		string template = App.UI.GetGameMessage(Message.Game_msg.LINE_TEMPLATE_FROM_TITLE);
 		string link = App.UI.GetGameMessage(Message.Game_msg.GOOGLEPLAY_URL);
-		link = App.UI.GetGameMessage(Message.Game_msg.GOOGLEPLAY_URL);
 		m_LineMessage = String.Format(template, link);
 	}
 
@@ -388,7 +384,6 @@ public class GameController : GameControllerBase
 		string height = GetDisplayHeight(false) + GetDisplayHeightUnit();
 		string shougou = GetDisplayShougou(false);
 		string link = App.UI.GetGameMessage(Message.Game_msg.GOOGLEPLAY_URL);
-		link = App.UI.GetGameMessage(Message.Game_msg.GOOGLEPLAY_URL);
 		m_LineMessage = String.Format(template, height, shougou, link);
 	}
 
@@ -396,7 +391,6 @@ public class GameController : GameControllerBase
 	{
 		string template = App.UI.GetGameMessage(Message.Game_msg.GPLUS_TEMPLATE_FROM_TITLE);
 		string link = App.UI.GetGameMessage(Message.Game_msg.GOOGLEPLAY_URL);
-		link = App.UI.GetGameMessage(Message.Game_msg.GOOGLEPLAY_URL);
 		m_GooglePlusMessage = String.Format(template, link);
 	}
 
@@ -406,7 +400,6 @@ public class GameController : GameControllerBase
 		string height = GetDisplayHeight(false) + GetDisplayHeightUnit();
 		string shougou = GetDisplayShougou(false);
 		string link = App.UI.GetGameMessage(Message.Game_msg.GOOGLEPLAY_URL);
-		link = App.UI.GetGameMessage(Message.Game_msg.GOOGLEPLAY_URL);
 		m_GooglePlusMessage = String.Format(template, height, shougou, link);
 	}
 	#endregion
@@ -530,7 +523,7 @@ public class GameController : GameControllerBase
 		Func<float, Action<float>, Action, Action> FadeIn = (time, anime, next) =>
 		{
 			return () => {
-				iTween.ValueTo(base.gameObject, iTween.Hash(
+				iTween.ValueTo(gameObject, iTween.Hash(
 					"from", 0f,
 					"to", 2f,
 					"time", time,
@@ -558,7 +551,6 @@ public class GameController : GameControllerBase
 
 	public static float GetHeightByProgress(int progress)
 	{
-		float height = 0;
 		for (int i = 0; i < progressToHeightKeys.Length; ++i)
 		{
 			if (progress < progressToHeightKeys[i])
@@ -567,15 +559,13 @@ public class GameController : GameControllerBase
 				// greater than progress. It assumes progress is at least 0, so the first match has
 				// i of at least 1. For example, progress 1000 lies between 750 and 1200, so a =
 				// 250 / 450 ≈ 0.556 and height ≈ 1000 + 11000 × 0.556 ≈ 7111.
-				float a = (float)(progress - progressToHeightKeys[i - 1]) / (float)(progressToHeightKeys[i] - progressToHeightKeys[i - 1]);
-				height = (((float)(progressToHeightValues[i]) - (float)(progressToHeightValues[i - 1])) * a + (float)(progressToHeightValues[i - 1]));
-				return height;
+				float a = (float)(progress - progressToHeightKeys[i - 1]) / (progressToHeightKeys[i] - progressToHeightKeys[i - 1]);
+				return (progressToHeightValues[i] - progressToHeightValues[i - 1]) * a + progressToHeightValues[i - 1];
 			}
 		}
 		// From the last key onward, the height grows by one unit per unit of progress past that
 		// key.
-		height = progressToHeightValues[progressToHeightKeys.Length - 1] + (float)(progress - progressToHeightKeys[progressToHeightKeys.Length - 1]);
-		return height;
+		return progressToHeightValues[progressToHeightKeys.Length - 1] + (progress - progressToHeightKeys[progressToHeightKeys.Length - 1]);
 	}
 
 	public int GetProgressByHeight(float height)

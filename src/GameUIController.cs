@@ -145,15 +145,15 @@ public class GameUIController : MonoBehaviour {
 				));	};
 
 		System.Func<System.Action,System.Action> gearAnimation= (System.Action next) => 
-				(System.Action)(() => {
+				() => {
 				iTween.RotateAdd(m_UnitBgGear, iTween.Hash(
 					"z", 180f,
 					"time", 0.125f,
 					"oncomplete", next
-					));});
+					));};
 
 		System.Func<System.Action,System.Action> appearNextUnit = (System.Action next) => {
-					return (System.Action)(() => {
+					return () => {
 							m_UnitChangeParticle.transform.localPosition = new Vector3(particlePos, 0, -10);
 							m_UnitChangeParticle.Play();
 							iTween.MoveTo(m_UnitPart, iTween.Hash(
@@ -161,10 +161,10 @@ public class GameUIController : MonoBehaviour {
 								"time", 0.25f,
 								"islocal" , true,
 								"oncomplete", next
-								));});};
+								));};};
 
 		// Empty end callback so the last tween has a valid oncomplete.
-		System.Action callbackEnd = (System.Action)(() => {});
+		System.Action callbackEnd = () => {};
 		animationEnd(
 				gearAnimation(	
 						appearNextUnit( callbackEnd)));

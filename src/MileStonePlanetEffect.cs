@@ -35,7 +35,7 @@ public class MileStonePlanetEffect : MonoBehaviour {
 
 
 		System.Func<exSpriteFont,Vector3, System.Action<float>> valueUpdate 
-			=(spriteFont, init)  => (System.Action<float>) ((val) => {
+			=(spriteFont, init)  => (val) => {
 
 				// Position scales from the start point to the origin as val goes 0 to 1; e.g. at
 				// 0.5 it is halfway with alpha 0.5.
@@ -47,7 +47,7 @@ public class MileStonePlanetEffect : MonoBehaviour {
 					spriteFont.gameObject.transform.position = new Vector3( 0, 0,init.z );
 					spriteFont.topColor      = new Color ( spriteFont.topColor.r, spriteFont.topColor.g, spriteFont.topColor.b , 1);
 					spriteFont.botColor      = new Color ( spriteFont.botColor.r, spriteFont.botColor.g, spriteFont.botColor.b , 1);}
-			});
+			};
 
 
 		iTween.ValueTo(m_LeftLabel.gameObject,

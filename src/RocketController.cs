@@ -129,7 +129,7 @@ public class RocketController : MonoBehaviour {
 			parts[i] = GameObject.Find("RocketPart" + (i + 1));
 		}
 		partsRoot= GameObject.Find("RocketParts");
-		partsRoot.gameObject.SetActive(false);
+		partsRoot.SetActive(false);
 	}
 
 	void Start () {
