@@ -649,7 +649,7 @@ public class GameController : GameControllerBase
 
 		// The review prompt opens once, at the fifth or later result, and the flag keeps it from
 		// repeating.
-		if (CustomSaveData.save_field.resultCount >= 5 && CustomSaveData.save_field.reviewFlag == false)
+		if (CustomSaveData.save_field.resultCount >= CustomSaveData.RESULT_COUNT_MAX && CustomSaveData.save_field.reviewFlag == false)
 		{
 			Native.goReview();
 			CustomSaveData.save_field.reviewFlag = true;

@@ -55,7 +55,7 @@ public class LeverController : MonoBehaviour {
 		}
 
 		// レバーの傾きを制御
-		transform.rotation = Quaternion.AngleAxis (-180 * Mathf.Asin(mouseRatio) / 3.1415927f, Vector3.forward);
+		transform.rotation = Quaternion.AngleAxis (-180 * Mathf.Asin(mouseRatio) / Mathf.PI, Vector3.forward);
 
 
 		// ロケットの制御

@@ -446,8 +446,8 @@ public class RocketController : MonoBehaviour {
 	{
 
 		yield return new WaitForSeconds(1.0f);
-		fireLeft.startScale = fireRight.startScale = new Vector2(0.15f, 0.15f);
-		fireLeft.endScale = fireRight.endScale = new Vector2(0.15f, 0.1f);
+		fireLeft.startScale = fireRight.startScale = defaultStartFireScale;
+		fireLeft.endScale = fireRight.endScale = defaultEndFireScale;
 		fireLeft.duration = fireRight.duration = 0.4f;
 	}
 
